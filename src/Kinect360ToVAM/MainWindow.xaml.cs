@@ -33,6 +33,8 @@ namespace Kinect360ToVAM
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             udpSocket.Bind(ipep);
+            // SIO_UDP_CONNRESET off: a client's closed port must not reset the socket
+            udpSocket.IOControl(-1744830452, new byte[4], null);
 
             sensor = GetKinectSensor();
             statusBarText.Text = "Status: Kinect device not ready, or not available";
@@ -77,7 +79,7 @@ namespace Kinect360ToVAM
             if (udpSocket != null)
             {
                 byte[] message = new byte[] { (byte)'`' };
-                udpSocket.SendTo(message, message.Length, SocketFlags.None, remote);
+                if (((IPEndPoint)remote).Port != 0) { udpSocket.SendTo(message, message.Length, SocketFlags.None, remote); }
                 udpSocket.Close();
             }
         }
