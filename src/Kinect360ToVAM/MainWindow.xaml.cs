@@ -19,7 +19,7 @@ namespace Kinect360ToVAM
         static Socket udpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
         static IPEndPoint ipep = new IPEndPoint(IPAddress.Any, 6360);
         static IPEndPoint sender = new IPEndPoint(IPAddress.Loopback, 0);
-        static EndPoint remote = (EndPoint)sender;
+        static EndPoint remote = sender;
         KinectSensor sensor;
         Skeleton skeleton;
         int activeID = 0;
